@@ -1,0 +1,13 @@
+using UnityEngine;
+
+enum SpeedType
+{
+    MPH,
+    KPH
+}
+enum CarDriveType
+{
+    FrontWheelDrive,
+    RearWheelDrive,
+    FourWheelDrive
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityStandardAssets.Utility;
+
+public class HammerAI : MonoBehaviour
+{
+    public enum EnemyCase
+    {
+        wait,
+        attack,
+        defendPoint,
+        defendWay
+    }
+}
