@@ -6,8 +6,8 @@ public class LevelTests
     [Fact]
     public void LevelSelectShowsProgressAndLoadsOnlyOpenLevels()
     {
+        Play.Level(0).game.Win();
         Play.Unload();
-        LevelsManager.SetLevelComplete(0);
         SelectLevel select = Scenes.LevelSelect();
         Host.Frame();
         Assert.Equal(new[] { "complete", "", "closed" }, System.Array.ConvertAll(select.texts, t => t.text));

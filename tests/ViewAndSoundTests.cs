@@ -16,6 +16,13 @@ public class ViewAndSoundTests
         Assert.Equal(0, scene.cam.zoomLevel);
         Assert.Equal(60, scene.cam.cam.fieldOfView);
         Assert.Equal(10, scene.cam.camScript.camDistance);
+        GameObject wall = new GameObject("Wall");
+        wall.layer = Scenes.EnvironmentLayer;
+        wall.transform.position = new Vector3(0, 3, -6);
+        wall.AddComponent<CapsuleCollider>().radius = 1;
+        Host.Frame();
+        Assert.InRange(scene.cam.cam.transform.localPosition.z, -5, -4);
+        Object.Destroy(wall);
 
         Play.Drag(100, 100, 200);
         Assert.Equal(0, Play.Yaw(scene.cam.lastCameraForward), 3);
