@@ -32,7 +32,6 @@ namespace UnityEngine
 
         static void MakeAsset(Transform t)
         {
-            t.gameObject.isAsset = true;
             sceneObjects.Remove(t.gameObject);
             foreach (Transform child in t.children) MakeAsset(child);
         }

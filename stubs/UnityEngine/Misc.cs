@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
     public enum KeyCode { None, Escape }
     public enum CursorLockMode { None, Locked }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
         internal override float sphereRadius { get { return radius; } }
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
