@@ -49,7 +49,7 @@ public static class Program
             if (enemy != null && scene.cam.lastCameraForward.magnitude > 0)
             {
                 Vector3 to = enemy.transform.position - scene.player.transform.position, look = scene.cam.lastCameraForward;
-                float error = (float)((Math.Atan2(to.x, to.z) - Math.Atan2(look.x, look.z)) * 180 / Math.PI);
+                float error = Yaw(to) - Yaw(look);
                 error = error > 180 ? error - 360 : error < -180 ? error + 360 : error;
                 if (!dragging && Math.Abs(error) > 1)
                 {
@@ -77,6 +77,12 @@ public static class Program
         Application.LoadLevel("SelectLevel");   // кнопка меню на экране итога
         Host.Frame();
         return scene.game.state == Game.GameState.Win;
+    }
+
+    // курс направления в градусах, по часовой стрелке от оси z
+    public static float Yaw(Vector3 direction)
+    {
+        return (float)(Math.Atan2(direction.x, direction.z) * 180 / Math.PI);
     }
 
     static HitableObject Nearest(LevelScene scene)

@@ -52,9 +52,4 @@ static class Play
             Host.Frame();
         }
     }
-
-    public static float Yaw(Vector3 direction)
-    {
-        return (float)(System.Math.Atan2(direction.x, direction.z) * 180 / System.Math.PI);
-    }
 }

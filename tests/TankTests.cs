@@ -125,16 +125,16 @@ public class TankTests
         Play.Frames(50);
         Assert.Equal(30, turret.turretAngle, 1);
         Play.Frames(150);
-        Assert.Equal(90, Play.Yaw(-turret.gunTForm.up) - Play.Yaw(ai.transform.forward) + 360, 0);
+        Assert.Equal(90, Program.Yaw(-turret.gunTForm.up) - Program.Yaw(ai.transform.forward) + 360, 0);
         Assert.Equal(turret.maxVerticalAngles.Evaluate(turret.turretAngle), turret.gunAngle, 2);
 
         Turret player = scene.shooting.turret as Turret;
         Play.Drag(640, 360, 384);
-        float look = Play.Yaw(scene.cam.lastCameraForward);
+        float look = Program.Yaw(scene.cam.lastCameraForward);
         Play.Frames(25);
-        Assert.InRange(Play.Yaw(-player.gunTForm.up), 26, 30.01f);
+        Assert.InRange(Program.Yaw(-player.gunTForm.up), 26, 30.01f);
         Play.Frames(60);
-        Assert.Equal(look, Play.Yaw(-player.gunTForm.up), 0);
+        Assert.Equal(look, Program.Yaw(-player.gunTForm.up), 0);
     }
 
     [Fact]

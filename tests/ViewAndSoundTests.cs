@@ -25,9 +25,9 @@ public class ViewAndSoundTests
         Object.Destroy(wall);
 
         Play.Drag(100, 100, 200);
-        Assert.Equal(0, Play.Yaw(scene.cam.lastCameraForward), 3);
+        Assert.Equal(0, Program.Yaw(scene.cam.lastCameraForward), 3);
         Play.Drag(640, 360, 100);
-        Assert.Equal(100 * 200f / Screen.width * 1.5f, Play.Yaw(scene.cam.lastCameraForward), 2);
+        Assert.Equal(100 * 200f / Screen.width * 1.5f, Program.Yaw(scene.cam.lastCameraForward), 2);
     }
 
     [Fact]

@@ -51,14 +51,14 @@ namespace UnityEngine
                     }
             }
             foreach (MonoBehaviour b in Behaviours())
-                if (!b.started && b.enabled && !b.destroyed)
+                if (!b.started && b.enabled)
                 {
                     b.started = true;
                     Send(b, "Start");
                 }
             foreach (string message in new[] { "FixedUpdate", "Update", "LateUpdate" })
                 foreach (MonoBehaviour b in Behaviours())
-                    if (b.started && b.enabled && !b.destroyed) Send(b, message);
+                    if (b.started && b.enabled) Send(b, message);
 
             string level = levelToLoad;
             levelToLoad = null;

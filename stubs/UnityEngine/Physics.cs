@@ -56,7 +56,7 @@ namespace UnityEngine
         static IEnumerable<Collider> Colliders(int layerMask)
         {
             foreach (GameObject go in Host.sceneObjects.ToArray())
-                if (!go.destroyed && (layerMask & (1 << go.layer)) != 0)
+                if ((layerMask & (1 << go.layer)) != 0)
                     foreach (Component c in go.components)
                         if (c is Collider col) yield return col;
         }
