@@ -75,7 +75,7 @@ namespace UnityStandardAssets.Cameras
             m_LookAngle = startLookAngle;
             // формирование зоны, в которой тачи не срабатывают
             noToucheZones[0] = new Rect(0f, 0 , 0.25f * Screen.width, 0.25f * Screen.width);
-            noToucheZones[1] = new Rect(0.85f, 0, 0.25f * Screen.width, 0.6f * Screen.width);
+            noToucheZones[1] = new Rect(0.85f * Screen.width, 0, 0.25f * Screen.width, 0.6f * Screen.width);
         }
 
         private void Start()
