@@ -25,7 +25,7 @@ public class ViewAndSoundTests
         Object.Destroy(wall);
 
         Play.Drag(100, 100, 200);
-        Play.Drag(1200, 100, -200);
+        Play.Drag(1200, 100, 200);
         Assert.Equal(0, Program.Yaw(scene.cam.lastCameraForward), 3);
         Play.Drag(640, 360, 100);
         Assert.Equal(100 * 200f / Screen.width * 1.5f, Program.Yaw(scene.cam.lastCameraForward), 2);
