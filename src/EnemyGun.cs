@@ -80,9 +80,9 @@ public class EnemyGun : MonoBehaviour
         if (timer > 0) return;
         timer = bulletReloadTime;
 
-        GameObject particle = Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation) as GameObject;
+        Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation);
 
-        GameObject obj = Instantiate(bulletPref, shootPoint.position, shootPoint.rotation) as GameObject;
+        GameObject obj = Instantiate(bulletPref, shootPoint.position, shootPoint.rotation);
         obj.GetComponent<Bullet>().direction = gun.transform.forward;
     }
 }

@@ -51,9 +51,9 @@ public class EnemyShooting : MonoBehaviour
         if (timer > 0) return;
         timer = bulletReloadTime;
 
-        GameObject particle = Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation) as GameObject;
+        Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation);
 
-        GameObject obj = Instantiate(bulletPrefab, turret.gunTForm.position, particlePoint.rotation) as GameObject;
+        GameObject obj = Instantiate(bulletPrefab, turret.gunTForm.position, particlePoint.rotation);
         obj.GetComponent<Bullet>().direction = -turret.gunTForm.up;
 
         if (audioSource != null)

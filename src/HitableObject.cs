@@ -90,7 +90,7 @@ public class HitableObject : MonoBehaviour
             {
                 foreach (Transform tr in explosionPoints)
                 {
-                    GameObject particle = Instantiate(explosionParticlePrefab, tr.position, tr.rotation) as GameObject;
+                    GameObject particle = Instantiate(explosionParticlePrefab, tr.position, tr.rotation);
                     particle.transform.parent = tr;
                 }
 

@@ -56,8 +56,8 @@ public class Shooting : MonoBehaviour
         if (timer > 0) return;      // если орудие не перезаряжено - выходим
         Game.Instance.shootButton.enabled = false;
         timer = bulletReloadTime;
-        GameObject go = (GameObject)Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation);
-        GameObject bullet = (GameObject)Instantiate(bulletPrefab, turret.gunTForm.position, particlePoint.rotation);
+        Instantiate(shootParticlePrefab, particlePoint.transform.position, particlePoint.transform.rotation);
+        GameObject bullet = Instantiate(bulletPrefab, turret.gunTForm.position, particlePoint.rotation);
         bullet.GetComponent<Bullet>().direction = -turret.gunTForm.up;
         if (audioSource != null)
         {

@@ -19,7 +19,7 @@ public class UISounds : MonoBehaviour {
 
 	private static void LoadInstance()
 	{
-		GameObject p =  Instantiate(Resources.Load<GameObject>("UISounds")) as GameObject;
+		GameObject p =  Instantiate(Resources.Load<GameObject>("UISounds"));
 		Instance = p.GetComponent<UISounds>();
 		DontDestroyOnLoad(p);
 	}

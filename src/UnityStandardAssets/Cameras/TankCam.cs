@@ -71,7 +71,7 @@ namespace UnityStandardAssets.Cameras
 
             m_PivotTargetRot = m_Pivot.transform.localRotation;
             m_TransformTargetRot = base.transform.localRotation;
-            divs = Screen.height * 1f / (Screen.width * 1f);
+            divs = (float)Screen.height / Screen.width;
             m_LookAngle = startLookAngle;
             // формирование зоны, в которой тачи не срабатывают
             noToucheZones[0] = new Rect(0f, 0 , 0.25f * Screen.width, 0.25f * Screen.width);
