@@ -41,8 +41,6 @@ public class EnemyShooting : MonoBehaviour
         if (timer > 0)
         {
             timer -= Time.deltaTime;
-            float f = 1 - timer * valeuKoeff;
-
         }
     }
 

@@ -316,9 +316,8 @@ public class EnemyTankAI : MonoBehaviour
     //Узнаем о препятствиях
     bool CheckObstacle()
     {
-        bool f = Physics.CapsuleCast(transform.TransformPoint(obstacleRayPos0), transform.TransformPoint(obstacleRayPos1),
+        return Physics.CapsuleCast(transform.TransformPoint(obstacleRayPos0), transform.TransformPoint(obstacleRayPos1),
             obstacleCapsuleRadius, transform.forward, obstacleRayDist, obstacleLayerMask);
-        return f;
     }
 
     public void Attack()

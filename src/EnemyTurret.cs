@@ -29,8 +29,6 @@ public class EnemyTurret : MonoBehaviour
 
     void FixedUpdate()
     {
-        Vector3 turretTarget = Vector3.zero;
-        Vector3 gunTarget = Vector3.zero;
         Vector3 turretTransformPos = Vector3.zero;
         Vector3 turretCurPos = Vector3.zero;
         Vector3 gunCurPos = Vector3.zero;
@@ -46,7 +44,6 @@ public class EnemyTurret : MonoBehaviour
         gunCurPos = gunTForm.InverseTransformPoint(turretTransformPos);
         turretCurPos = turretTForm.transform.InverseTransformPoint(turretTransformPos);
         turretCurPos -= new Vector3(gunLocalPosition.x, 0, gunLocalPosition.z);
-        turretTarget = turretTForm.transform.TransformPoint(turretCurPos);
 
         Vector3 turretUp = new Vector3(0, -1, 0);
         Vector3 turretRight = new Vector3(1, 0, 0);

@@ -36,8 +36,6 @@ public class HitableObject : MonoBehaviour
         {
             healthBarTransform.LookAt(TankCam.Instance.cam.transform.position);
 
-            float k = health / maxHealth;
-
             hBBGStartScale = healthBarBackground.localScale;
             hBBGStartPos = healthBarBackground.localPosition;
 

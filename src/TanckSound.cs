@@ -44,7 +44,6 @@ public class TanckSound : MonoBehaviour
             {
                 Destroy(engineLoop);
             }
-            Destroy(this);
         }
     }
 
