@@ -79,7 +79,7 @@ public class Bullet : MonoBehaviour
                     // рассчитываем урон, получаемый объектом
                     float radius = Vector3.Distance(colliders[i].attachedRigidbody.transform.position, newPos);
                     Vector3 direction = (colliders[i].attachedRigidbody == hit.collider.attachedRigidbody) ? transform.forward : (colliders[i].attachedRigidbody.transform.position - newPos).normalized;
-                    float demage = this.damage * invExplRadius * Mathf.Clamp(this.explosionRadius - radius, 0f, explosionRadius);
+                    float demage = damage * invExplRadius * Mathf.Clamp(explosionRadius - radius, 0f, explosionRadius);
                     colliders[i].attachedRigidbody.gameObject.SendMessage("Hit", demage);
                     colliders[i].attachedRigidbody.AddForceAtPosition(demage * 20 * direction / damage, newPos, ForceMode.Impulse);
                     // добавляем объект в список обработанных

@@ -39,7 +39,7 @@ public class EnemyTurret : MonoBehaviour
         }
         else
         {
-            turretTransformPos = gunTForm.position + this.transform.forward * 100.0f;
+            turretTransformPos = gunTForm.position + transform.forward * 100.0f;
         }
         gunCurPos = gunTForm.InverseTransformPoint(turretTransformPos);
         turretCurPos = turretTForm.transform.InverseTransformPoint(turretTransformPos);

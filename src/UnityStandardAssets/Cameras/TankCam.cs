@@ -70,7 +70,7 @@ namespace UnityStandardAssets.Cameras
             m_PivotEulers = m_Pivot.rotation.eulerAngles;
 
             m_PivotTargetRot = m_Pivot.transform.localRotation;
-            m_TransformTargetRot = base.transform.localRotation;
+            m_TransformTargetRot = transform.localRotation;
             divs = (float)Screen.height / Screen.width;
             m_LookAngle = startLookAngle;
             // формирование зоны, в которой тачи не срабатывают
