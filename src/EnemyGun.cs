@@ -45,16 +45,16 @@ public class EnemyGun : MonoBehaviour
         	Vector3 tPoint = transform.InverseTransformDirection(turret.forward);
         	Vector2 v = new Vector2(vectorPoint.x, vectorPoint.z);
     	    Vector2 t = new Vector2(tPoint.x, tPoint.z);
-    	    float dot = Vector2.Angle(v, t);
+    	    float angle = Vector2.Angle(v, t);
     	    tPoint = transform.InverseTransformDirection(turret.right);
             Vector2 tr = new Vector2(tPoint.x, tPoint.z);
-    		float dot2 = Vector2.Dot(tr, v);
-            turretAngle += Mathf.Min(turretRotationSpeed * Time.fixedDeltaTime, dot) * Mathf.Sign(dot2);
+    		float dot = Vector2.Dot(tr, v);
+            turretAngle += Mathf.Min(turretRotationSpeed * Time.fixedDeltaTime, angle) * Mathf.Sign(dot);
             if(turretAngle < 0) turretAngle += 360;
             if(turretAngle > 360) turretAngle -= 360;
             turret.localRotation = Quaternion.Euler(0, turretAngle, 0);
-    		dot = Mathf.Sign( vectorPoint.y) * Vector3.Angle(vectorPoint, new Vector3(vectorPoint.x, 0, vectorPoint.z)) - gunAngle;
-            gunAngle += Mathf.Sign(dot) * Mathf.Min(gunRotationSpeed * Time.fixedDeltaTime, Mathf.Abs(dot));
+    		angle = Mathf.Sign( vectorPoint.y) * Vector3.Angle(vectorPoint, new Vector3(vectorPoint.x, 0, vectorPoint.z)) - gunAngle;
+            gunAngle += Mathf.Sign(angle) * Mathf.Min(gunRotationSpeed * Time.fixedDeltaTime, Mathf.Abs(angle));
             float k = turretAngle > 360 - maxHorizontalAngle ? minVerticalAngle :
                 turretAngle < maxHorizontalAngle ? minVerticalAngle :
                 0;

@@ -268,9 +268,9 @@ public class EnemyTankAI : MonoBehaviour
             
         Vector3 w = transform.InverseTransformPoint(point);
         Vector2 x = new Vector2(w.x, w.z).normalized;
-        float dot = Vector2.Angle(x, Vector2.up);
+        float angle = Vector2.Angle(x, Vector2.up);
         float vert = f ? moveBack ? 1 : 0.5f : 1;
-        if (dot > tankController.MaxSteerAngle && !moveBack)
+        if (angle > tankController.MaxSteerAngle && !moveBack)
         {
             if (tankController.CurrentSpeed > tankController.MaxSpeed * 0.5f)
             {
@@ -278,8 +278,8 @@ public class EnemyTankAI : MonoBehaviour
             }
         }
 
-        float hor = Mathf.Clamp(dot, 0, tankController.MaxSteerAngle) / tankController.MaxSteerAngle * Mathf.Sign(w.x);
-        if (dot > 100 && !moveBack)
+        float hor = Mathf.Clamp(angle, 0, tankController.MaxSteerAngle) / tankController.MaxSteerAngle * Mathf.Sign(w.x);
+        if (angle > 100 && !moveBack)
         {
             if (tankController.CurrentSpeed < tankController.MaxSpeed * 0.1f)
             {
