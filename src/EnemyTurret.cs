@@ -29,20 +29,20 @@ public class EnemyTurret : MonoBehaviour
 
     void FixedUpdate()
     {
-        Vector3 turretTransformPos = Vector3.zero;
+        Vector3 targetPos = Vector3.zero;
         Vector3 turretCurPos = Vector3.zero;
         Vector3 gunCurPos = Vector3.zero;
         
         if (target != null)
         {
-            turretTransformPos = target.position;
+            targetPos = target.position;
         }
         else
         {
-            turretTransformPos = gunTForm.position + transform.forward * 100.0f;
+            targetPos = gunTForm.position + transform.forward * 100.0f;
         }
-        gunCurPos = gunTForm.InverseTransformPoint(turretTransformPos);
-        turretCurPos = turretTForm.transform.InverseTransformPoint(turretTransformPos);
+        gunCurPos = gunTForm.InverseTransformPoint(targetPos);
+        turretCurPos = turretTForm.transform.InverseTransformPoint(targetPos);
         turretCurPos -= new Vector3(gunLocalPosition.x, 0, gunLocalPosition.z);
 
         Vector3 turretUp = new Vector3(0, -1, 0);
