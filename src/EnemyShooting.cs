@@ -10,7 +10,6 @@ public class EnemyShooting : MonoBehaviour
 
     float timer = -1;
     public float bulletReloadTime;
-    float valeuKoeff;
 
     public AudioClip shootSound;
     AudioSource audioSource;
@@ -20,8 +19,6 @@ public class EnemyShooting : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        valeuKoeff = 1 / bulletReloadTime;
-
         if (Sounds.SoundEnabled)
         {
             audioSource = gameObject.AddComponent<AudioSource>();
